@@ -76,6 +76,17 @@ namespace Lorvitia
 			get{ return playing;}
 			set{ playing = value;}
 		}
+		// 最初のMOVEの姿勢からトリムを引いたもの(モデルの角度)
+		public int [] StartPose
+		{
+			get
+			{
+				int [] pose = new int[24];
+				for( int i = 0; i < 24; i ++ )
+					pose[i] = plsc.StartPose[i] - trim[i];
+				return pose;
+			}
+		}
 		#endregion
 		public bool StructScript( string [] script, out bool suc )
 		{

@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
 using System.Windows.Forms;
 
 using Microsoft.DirectX;
@@ -58,8 +61,52 @@ namespace ManageMesh {
 
 		/// <summary>パーツの開始角(1.57=90度 -1.57=-90度 中のものは弧度法)</summary>
 		public int[] defaultAngle;
+		/// <summary>パーツの限界角(度、開始角から)</summary>
+		public int[] minAngle;
+		public int[] maxAngle;
 		/// <summary>割り当たるパーツ情報(i番目の割り当てられているパーツの番号)</summary>
 		public int[] taiou;
+
+		/// <summary>
+		/// パーツ表を読み込む。#で始まる行はコメント、%で始まる行はオプション、
+		/// ほかは1行1パーツ: 名前 モーターフレーム アクセサリフレーム 軸X 軸Y 軸Z CH 開始角 最小角 最大角
+		/// </summary>
+		/// <param name="filename">パーツ表のファイル名</param>
+		public PartsData(string filename){
+			ArrayList lines = new ArrayList();
+			using(StreamReader sr = new StreamReader(filename)){
+				string line;
+				while((line = sr.ReadLine()) != null){
+					string[] item = line.Split(new char[]{' ', '\t'}, StringSplitOptions.RemoveEmptyEntries);
+					if(item.Length == 0 || item[0].StartsWith("#")){
+						continue;
+					}
+					if(item[0].StartsWith("%")){
+						readOption(item);
+					}else{
+						lines.Add(item);
+					}
+				}
+			}
+			count = lines.Count;
+			parts = new part[count];
+			defaultAngle = new int[count];
+			minAngle = new int[count];
+			maxAngle = new int[count];
+			for(int i=0; i<count; i++){
+				string[] item = (string[])lines[i];
+				parts[i].name = item[0];
+				parts[i].motorname = item[1];
+				parts[i].accesname = item[2];
+				parts[i].axis = new Vector3(float.Parse(item[3], CultureInfo.InvariantCulture),
+					float.Parse(item[4], CultureInfo.InvariantCulture), float.Parse(item[5], CultureInfo.InvariantCulture));
+				parts[i].CH = int.Parse(item[6]);
+				parts[i].relationPartsNo = -1;
+				defaultAngle[i] = int.Parse(item[7]);
+				minAngle[i] = int.Parse(item[8]);
+				maxAngle[i] = int.Parse(item[9]);
+			}
+		}
 
 		/// <summary>オプション行を読み込む</summary>
 		/// <param name="data">生配列の情報</param>

@@ -76,6 +76,54 @@ namespace ManageMesh
 		Matrix fitToFloor;
 		Matrix rotatForFloor;
 		
+		/// <summary>
+		/// Xファイルとパーツ表(Xファイルの拡張子をtxtにしたもの)からロドニーを作ります
+		/// </summary>
+		/// <param name="device">使うデバイス</param>
+		/// <param name="filename">Xファイルの名前</param>
+		public myMesh(Device device, string filename){
+			matrixStack = new MatrixStack();
+			JointRotation = new MatrixStack();
+
+			DerivedAllocHierarchy alloc = new DerivedAllocHierarchy();
+			rootFrame = Mesh.LoadHierarchyFromFile(filename, MeshFlags.Managed, device, alloc, null).FrameHierarchy;
+			data = new PartsData(System.IO.Path.ChangeExtension(filename, ".txt"));
+			data.xfile = filename;
+
+			data.taiou = new int[24];
+			for(int i=0; i<24; i++){
+				data.taiou[i] = -1;
+			}
+			for(int i=0; i<data.count; i++){
+				data.parts[i].motor = (DerivedFrame)alloc.FrameHash[data.parts[i].motorname];
+				data.parts[i].acces = (DerivedFrame)alloc.FrameHash[data.parts[i].accesname];
+				data.parts[i].motor.dataNO = i;
+				data.parts[i].acces.dataNO = i;
+				// 限界角は開始角からなので開始角が先
+				data.parts[i].acces.DefaultAngle = data.defaultAngle[i];
+				data.parts[i].acces.MinAngle = data.minAngle[i];
+				data.parts[i].acces.MaxAngle = data.maxAngle[i];
+				(data.parts[i].motor.MeshContainer as DerivedMeshContainer).canClick = true;
+				data.taiou[data.parts[i].CH] = i;
+			}
+
+			makeBoneInfomation(rootFrame as DerivedFrame);
+			setCenters();
+			// Center と Radius はルートフレームのメッシュ(胴体)のもの
+			getMeshCenter(rootFrame as DerivedFrame);
+
+			// 開始姿勢での床の基準フレームの位置
+			for(int i=0; i<data.root.Length; i++){
+				data.root[i].rootFrame = (DerivedFrame)alloc.FrameHash[data.root[i].rootname];
+				Matrix cm = data.root[i].rootFrame.bi.combinedMatrix;
+				data.root[i].StartFloor = new Vector3(cm.M41, cm.M42, cm.M43);
+			}
+
+			selectParts = -1;
+			Normal.Diffuse = Normal.Ambient = Color.White;
+			Select.Diffuse = Select.Ambient = Color.Red;
+		}
+
 		/// <summary>床の座標を作ります</summary>
 		/// <param name="device">使うデバイス</param>
 		public void MakeFloor(Device device){

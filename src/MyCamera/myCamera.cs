@@ -89,6 +89,13 @@ namespace MyCamera
 			}
 		}
 		
+		public override void SetViewParameters(Vector3 eyePt, Vector3 lookAtPt)
+		{
+			base.SetViewParameters(eyePt, lookAtPt);
+			saveEye = eyePt;
+			Reset();
+		}
+
 		public override void Reset()
 		{
 			// eyeVector is the unit direction from the eye toward the origin.

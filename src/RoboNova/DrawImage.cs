@@ -17,6 +17,16 @@ namespace RoboNova
 		protected Texture tex;
         protected Sprite sprite;
 
+        // 埋め込みリソースの画像を(x, y)に幅width、高さheightで描く
+        public DrawImage(Device device, string name, int x, int y, int width, int height)
+        {
+            tex = TextureLoader.FromStream(device, ResourceSucker.getStream(name));
+            sprite = new Sprite(device);
+            position = new Point(x, y);
+            sourceRect = new Rectangle(0, 0, width, height);
+            sizeRect = new Rectangle(0, 0, width, height);
+        }
+
         // render
         public virtual void Render(Device device)
         {

@@ -320,6 +320,7 @@ namespace RoboNova
 
 		}
 	}
+	public delegate void TrimChangedEventHandler( object sender, TrimChangedEventArgs e );
 	public class TrimChangedEventArgs : EventArgs
 	{
 		int id;

@@ -55,11 +55,27 @@ namespace RoboNova
 
 		//----------------------------------------------------------------------
 		
+		// construct
+		public PictureDialog(Framework parent)
+		{
+			this.parent = parent;
+			this.size.Width = DefaultWidth;
+			this.size.Height = DefaultHeight;
+		}
+
 		// mathods
 		public virtual void setLocation(int x,int y)
 		{
 			this.position.X = x;
 			this.position.Y = y;
+
+			Reset();
+		}
+
+		public virtual void setSize(int width,int height)
+		{
+			this.size.Width = width;
+			this.size.Height = height;
 
 			Reset();
 		}

@@ -417,6 +417,8 @@ namespace RoboNova
 		{
 			// Check for key presses
 			int key = (int)e.KeyData;
+			if(key == (int)Keys.F2)
+				sampleFramework.ShowTrimSetting(true, this);
 
 		}
 
@@ -494,7 +496,7 @@ namespace RoboNova
 			if(dr == DialogResult.OK)
 			{
 				string k = saveFileDialog1.FileName;
-				string q = (sampleFramework.WindowForm as GraphicsWindow).Script;
+				string[] q = (sampleFramework.WindowForm as GraphicsWindow).Script;
 				motionEdit.WriteString(k, q);
 				CurrentFile = saveFileDialog1.FileName;
 				(sampleFramework.WindowForm as GraphicsWindow).ScriptChanged = false;

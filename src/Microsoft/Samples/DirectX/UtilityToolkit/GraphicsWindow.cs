@@ -807,6 +807,12 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit {
             parent.MoveJoint(slider.ID, slider.Value);
         }
 
+        private void mySlider_TrimChanged(object sender, RoboNova.TrimChangedEventArgs e) {
+            // The slider's ID is a part index; its channel's trim takes the difference, so the
+            // joint stays where it is and later MOVE lines carry the typed value.
+            parent.MotionEdit.Trim[parent.Mesh.data.parts[e.ID].CH] += e.TrimValue;
+        }
+
         private void button1_Click(object sender, EventArgs e) {
             parent.Mesh.Root = 0;
         }

@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Button = System.Windows.Forms.Button;
+using Control = System.Windows.Forms.Control;
+using Xunit;
+
+namespace RoboNova.Tests
+{
+	public class FileJobTests
+	{
+		// J2
+		[Fact]
+		public void NewStopsPlaybackAsksToSaveAChangedScriptAndClearsTheModel()
+		{
+			using (App app = new App())
+			{
+				app.Script = "MOVE G24,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,\r\nMOVE G24,150,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,\r\n";
+				app.Click("startButton");
+				app.Frames(0.1);
+				Assert.True(app.Robo.MotionEdit.Playing);
+				App.Answer("保存しない");
+				app.Click("newfileButton");
+				Assert.False(app.Robo.MotionEdit.Playing);
+				Assert.Equal("", app.Script);
+				Assert.Equal(0, app.Angle(0));
+				Assert.Equal(100, app.Slider(0).Value);
+				Assert.Equal("create new file", app.LastStatus);
+				Assert.Null(App.CurrentFile);
+			}
+		}
+
+		// J3
+		[Fact]
+		public void OpenAsksToSaveAChangedScriptThenFillsTheScriptFromTheChosenFile()
+		{
+			using (App app = new App())
+			{
+				string file = Path.Combine(app.Dir, "walk.rsf");
+				File.WriteAllLines(file, new string[] { "header 1", "header 2", "SPEED 3", "WAIT 1000" });
+				app.Script = "PTP ALLON";
+				App.Answer("保存しない");
+				App.Answer(null, file, app.Robo.openFileDialog1);
+				app.Click("openfileButton");
+				Assert.Equal(new string[] { "SPEED 3", "WAIT 1000" }, app.Get<TextBox>("textBox1").Lines);
+				Assert.False(app.Window.ScriptChanged);
+				Assert.Equal("open " + file, app.LastStatus);
+			}
+		}
+
+		// J5, then J4
+		[Fact]
+		public void SaveAsWritesTheChosenFileAndSaveWritesItAgainOnlyWhenChanged()
+		{
+			using (App app = new App())
+			{
+				string file = Path.Combine(app.Dir, "new.rsf");
+				app.Script = "SPEED 2";
+				App.Answer(null, file, app.Robo.saveFileDialog1);
+				app.Click("saveasButton");
+				Assert.Equal(new string[] { "This is roboScripts file!", "Do not edit this contents!", "SPEED 2" }, File.ReadAllLines(file));
+				Assert.Equal(file, App.CurrentFile);
+				Assert.Equal("save " + file, app.LastStatus);
+
+				app.Script = "SPEED 4";
+				app.Click("saveButton");
+				Assert.Equal("SPEED 4", File.ReadAllLines(file)[2]);
+
+				File.Delete(file);
+				app.Click("saveButton");
+				Assert.False(File.Exists(file));
+			}
+		}
+	}
+}

@@ -171,7 +171,10 @@ namespace RoboNova.Tests
 		{
 			using (App app = new App())
 			{
-				Call(app.Window, typeof(Control), "OnKeyDown", new KeyEventArgs(Keys.F2));
+				// The key press as the script box receives it; the form previews it.
+				TextBox box = app.Get<TextBox>("textBox1");
+				Message key = Message.Create(box.Handle, 0x100, (IntPtr)Keys.F2, IntPtr.Zero);
+				Call(box, typeof(TextBox), "WndProc", key);
 				TrimSetting trim = (TrimSetting)typeof(Framework).GetField("trimSetting", App.Any).GetValue(app.Framework);
 				Assert.Equal(app.Robo.names, (string[])typeof(TrimSetting).GetField("names", App.Any).GetValue(trim));
 				Microsoft.Samples.DirectX.UtilityToolkit.ComboBox[] combos = (Microsoft.Samples.DirectX.UtilityToolkit.ComboBox[])typeof(TrimSetting).GetField("partsnames", App.Any).GetValue(trim);

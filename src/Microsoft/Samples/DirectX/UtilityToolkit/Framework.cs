@@ -80,6 +80,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		private int statsFrames;
 		private float framesPerSecond;
 		private int exitCode = 0;
+		private bool showMessageBoxOnError;
 		// Render3DEnvironmentはファイルダイアログ中に別スレッドからも呼ばれる
 		private object renderLock = new object();
 
@@ -101,10 +102,12 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		}
 
 		/// <summary>
-		/// コマンドライン・ホットキー・エラー表示の設定。どれも使わない
+		/// showMessageBoxOnError: メインループ中のエラーをメッセージボックスで知らせて続ける。
+		/// コマンドラインとホットキーは使わない
 		/// </summary>
 		public void Initialize(bool parseCommandLine, bool handleDefaultHotkeys, bool showMessageBoxOnError)
 		{
+			this.showMessageBoxOnError = showMessageBoxOnError;
 		}
 
 		public void CreateWindow(string title)
@@ -188,6 +191,8 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 			timer.Interval = 15;
 			timer.Tick += new EventHandler(this.timer_Tick);
 			timer.Start();
+			if (showMessageBoxOnError)
+				Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(this.OnThreadException);
 			Application.Run(window);
 			timer.Dispose();
 
@@ -195,6 +200,11 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 				DeviceLost(this, EventArgs.Empty);
 			if (Disposing != null)
 				Disposing(this, EventArgs.Empty);
+		}
+
+		private void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
+		{
+			MessageBox.Show(window, e.Exception.Message, window.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		private void timer_Tick(object sender, EventArgs e)

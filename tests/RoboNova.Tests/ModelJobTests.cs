@@ -105,6 +105,27 @@ namespace RoboNova.Tests
 			}
 		}
 
+		[Fact]
+		public void AJointTurnsTheMeshesBelowItAboutItsMotor()
+		{
+			using (App app = new App())
+			{
+				ManageMesh.PartsData.part knee = app.Robo.Mesh.data.parts[8];
+				ManageMesh.DerivedFrame shin = (ManageMesh.DerivedFrame)knee.acces.FrameFirstChild;
+				ManageMesh.DerivedFrame thigh = (ManageMesh.DerivedFrame)app.Robo.Mesh.data.parts[7].acces.FrameFirstChild;
+				app.Framework.Render3DEnvironment();
+				Matrix thighBefore = thigh.bi.combinedMatrix;
+				Matrix shinBefore = shin.bi.combinedMatrix;
+				app.Slider(8).Value = 160;
+				app.Framework.Render3DEnvironment();
+				Assert.Equal(thighBefore, thigh.bi.combinedMatrix);
+				Assert.NotEqual(shinBefore, shin.bi.combinedMatrix);
+				Near(knee.acces.center, Point(knee.acces.center, shin.bi.combinedMatrix));
+				Vector3 foot = knee.acces.center - new Vector3(0, 4, 0);
+				Near(knee.acces.center + new Vector3(0, -2, -3.4641f), Point(foot, shin.bi.combinedMatrix));
+			}
+		}
+
 		static Vector3 Point(Vector3 p, Matrix m)
 		{
 			return new Vector3(p.X * m.M11 + p.Y * m.M21 + p.Z * m.M31 + m.M41,

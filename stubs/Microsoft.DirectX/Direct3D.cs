@@ -11,25 +11,25 @@ namespace Microsoft.DirectX.Direct3D
 	public enum Format { Unknown = 0, X8R8G8B8 = 22 }
 	public enum DepthFormat { Unknown = 0, D16 = 80 }
 	public enum MultiSampleType { None = 0 }
-	public enum SwapEffect { Discard = 1, Flip = 2, Copy = 3 }
-	public enum DeviceType { Hardware = 1, Reference = 2, Software = 3 }
+	public enum SwapEffect { Discard = 1 }
+	public enum DeviceType { Hardware = 1, Reference = 2 }
 	[Flags] public enum CreateFlags { SoftwareVertexProcessing = 0x20, HardwareVertexProcessing = 0x40 }
 	[Flags] public enum Usage { None = 0, QueryPostPixelShaderBlending = 0x80000 }
 	public enum ResourceType { Textures = 3 }
-	public enum Pool { Default = 0, Managed = 1, SystemMemory = 2 }
+	public enum Pool { Default = 0 }
 	[Flags] public enum VertexFormats { None = 0, Position = 0x002, Transformed = 0x004, Normal = 0x010, Diffuse = 0x040 }
 	[Flags] public enum LockFlags { None = 0 }
-	[Flags] public enum ClearFlags { Target = 1, ZBuffer = 2, Stencil = 4 }
-	public enum Cull { None = 1, Clockwise = 2, CounterClockwise = 3 }
-	public enum FillMode { Point = 1, WireFrame = 2, Solid = 3 }
+	[Flags] public enum ClearFlags { Target = 1, ZBuffer = 2 }
+	public enum Cull { CounterClockwise = 3 }
+	public enum FillMode { Solid = 3 }
 	public enum PrimitiveType { TriangleList = 4 }
-	[Flags] public enum SpriteFlags { None = 0, AlphaBlend = 16 }
-	public enum FontWeight { Normal = 400, Bold = 700 }
+	[Flags] public enum SpriteFlags { AlphaBlend = 16 }
+	public enum FontWeight { Bold = 700 }
 	public enum CharacterSet { Default = 1 }
 	public enum Precision { Default = 0 }
 	public enum FontQuality { Default = 0 }
 	public enum PitchAndFamily { DefaultPitch = 0 }
-	[Flags] public enum ShaderFlags { None = 0 }
+	[Flags] public enum ShaderFlags { }
 
 	public struct ColorValue
 	{
@@ -120,7 +120,6 @@ namespace Microsoft.DirectX.Direct3D
 
 	public class Device : IDisposable
 	{
-		PresentParameters presentParameters;
 		RenderStateManager renderState = new RenderStateManager();
 		Transforms transform = new Transforms();
 		public Material Material;
@@ -130,15 +129,9 @@ namespace Microsoft.DirectX.Direct3D
 		public Device(int adapter, DeviceType deviceType, System.Windows.Forms.Control renderWindow,
 			CreateFlags behaviorFlags, params PresentParameters[] presentationParameters)
 		{
-			presentParameters = presentationParameters[0];
-			Viewport.Width = presentParameters.BackBufferWidth;
-			Viewport.Height = presentParameters.BackBufferHeight;
+			Viewport.Width = presentationParameters[0].BackBufferWidth;
+			Viewport.Height = presentationParameters[0].BackBufferHeight;
 			Viewport.MaxZ = 1;
-		}
-
-		public PresentParameters PresentationParameters
-		{
-			get { return presentParameters; }
 		}
 
 		public RenderStateManager RenderState

@@ -9,8 +9,8 @@ namespace Microsoft.DirectX.Direct3D
 	using System.Globalization;
 	using System.IO;
 
-	[Flags] public enum MeshFlags { Managed = 0x220, SystemMemory = 0x110 }
-	public enum EffectDefaultType { String = 0, Floats = 1, Dword = 2 }
+	[Flags] public enum MeshFlags { Managed = 0x220 }
+	public enum EffectDefaultType { String = 0 }
 
 	public struct MeshOptions
 	{
@@ -48,7 +48,6 @@ namespace Microsoft.DirectX.Direct3D
 	public struct IntersectInformation
 	{
 		public float Dist;
-		public int FaceIndex;
 	}
 
 	public struct MeshData
@@ -207,7 +206,6 @@ namespace Microsoft.DirectX.Direct3D
 				{
 					hit = true;
 					closestHit.Dist = dist;
-					closestHit.FaceIndex = f / 3;
 				}
 			}
 			return hit;

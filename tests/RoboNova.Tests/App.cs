@@ -118,7 +118,7 @@ namespace RoboNova.Tests
 			{
 				foreach (Form form in Application.OpenForms)
 				{
-					if (!form.Modal || !form.Visible)
+					if (!form.Modal || !form.Visible || answered.Contains(form))
 						continue;
 					Button target = null;
 					if (fileDialog != null)
@@ -131,12 +131,15 @@ namespace RoboNova.Tests
 					if (target == null)
 						continue;
 					timer.Dispose();
+					answered.Add(form);
 					target.PerformClick();
 					return;
 				}
 			};
 			timer.Start();
 		}
+
+		static System.Collections.ArrayList answered = new System.Collections.ArrayList();
 
 		static Button Find(Control parent, string text)
 		{

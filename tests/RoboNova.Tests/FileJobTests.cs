@@ -11,7 +11,7 @@ namespace RoboNova.Tests
 	{
 		// J2
 		[Fact]
-		public void NewStopsPlaybackAsksToSaveAChangedScriptAndClearsTheModel()
+		public void NewStopsPlaybackSavesTheChangedScriptWhenAskedAndClearsTheModel()
 		{
 			using (App app = new App())
 			{
@@ -19,8 +19,11 @@ namespace RoboNova.Tests
 				app.Click("startButton");
 				app.Frames(0.1);
 				Assert.True(app.Robo.MotionEdit.Playing);
-				App.Answer("保存しない");
+				string file = System.IO.Path.Combine(app.Dir, "kept.rsf");
+				App.Answer("保存する");
+				App.Answer(null, file, app.Robo.saveFileDialog1);
 				app.Click("newfileButton");
+				Assert.StartsWith("MOVE G24,150,", File.ReadAllLines(file)[3]);
 				Assert.False(app.Robo.MotionEdit.Playing);
 				Assert.Equal("", app.Script);
 				Assert.Equal(0, app.Angle(0));

@@ -215,7 +215,7 @@ namespace ManageMesh
 			for(int i=0; i<data.count; i++){
 				// Each accessory frame's pivot is the bounding-sphere center of its motor mesh.
 				// getMeshCenter also overwrites center and objectRadius, so Center and Radius
-				// describe the last part that has a mesh.
+				// describe the last part that has a mesh until the constructor sets them from the root frame.
 				data.parts[i].acces.center = getMeshCenter(data.parts[i].motor);
 			}
 		}

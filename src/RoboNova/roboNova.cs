@@ -706,7 +706,7 @@ namespace RoboNova
 		///</summary>
 		public void start_Click(object sender, System.EventArgs e)
 		{
-			// Stays false when StructScript throws CompileFailedException, so the error lines are
+			// Set back to false when StructScript throws CompileFailedException, so the error lines are
 			// followed by "failed".
 			bool res = false;
 			//コンパイルはmotionEdit内部で
@@ -717,6 +717,7 @@ namespace RoboNova
 			}
 			catch(CompileFailedException cfe)
 			{
+				res = false;
 				if( ShowStatus != null)
 				{
 					foreach(string s in cfe.Error)

@@ -52,9 +52,9 @@ namespace RoboNova.Tests
 		{
 			using (App app = new App())
 			{
-				app.Script = "SPEED 2\r\nJUMP\r\nWAIT x";
+				app.Script = Move(100, 100) + "SPEED 2\r\nJUMP\r\nWAIT x\r\n" + Move(60, 100);
 				app.Click("startButton");
-				Assert.EndsWith("compile start\r\nline:1 such command does not exist\r\nline:2 error occurred on WAIT\r\nfailed", app.Status);
+				Assert.EndsWith("compile start\r\nline:2 such command does not exist\r\nline:3 error occurred on WAIT\r\nfailed", app.Status);
 				Assert.False(app.Robo.MotionEdit.Playing);
 			}
 		}

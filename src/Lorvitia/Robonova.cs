@@ -104,7 +104,7 @@ namespace Lorvitia
 
 					if( (item[0].Equals("MOVE") || item[0].Equals("move") ) )
 					{
-						if( item[1].Equals("G24") || item[1].Equals("g24") )
+						if( item.Length > 1 && ( item[1].Equals("G24") || item[1].Equals("g24") ) )
 						{
 							int [] next = new int[24];
 							try
@@ -174,9 +174,9 @@ namespace Lorvitia
 					}
 					else if( (item[0].Equals("PTP") || item[0].Equals("ptp") ) )
 					{
-						if( item[1].Equals("allon") || item[1].Equals("ALLON") )
+						if( item.Length > 1 && ( item[1].Equals("allon") || item[1].Equals("ALLON") ) )
 							plsc.PTP = true;
-						else if( item[1].Equals("alloff") || item[1].Equals("ALLOFF") )
+						else if( item.Length > 1 && ( item[1].Equals("alloff") || item[1].Equals("ALLOFF") ) )
 							plsc.PTP = false;
 						else
 						{
@@ -234,9 +234,10 @@ namespace Lorvitia
 		public string [] OpenNormalFile( string fileName )
 		{
 			ArrayList ar = new ArrayList();
+			FileStream fs = null;
 			try
 			{
-				FileStream fs = new FileStream( fileName, FileMode.Open );
+				fs = new FileStream( fileName, FileMode.Open );
 				StreamReader sr = new StreamReader( fs );
 				sr.ReadLine();  // the first two lines are info tags
 				sr.ReadLine(); 
@@ -257,15 +258,21 @@ namespace Lorvitia
 			{
 				return null;
 			}
+			finally
+			{
+				if( fs != null )
+					fs.Close();
+			}
 		}
 		public void WriteFile( string filename )
 		{
 		}
 		public void WriteString( string fileName, string [] nakami )
 		{
+			FileStream fs = null;
 			try
 			{
-				FileStream fs = new FileStream( fileName, FileMode.Create );
+				fs = new FileStream( fileName, FileMode.Create );
 				StreamWriter sw = new StreamWriter( fs );
 				sw.AutoFlush = true;
 				string info = "This is roboScripts file!";
@@ -280,7 +287,11 @@ namespace Lorvitia
 				sw.Close();
 				fs.Close();
 			}
-			catch{}
+			finally
+			{
+				if( fs != null )
+					fs.Close();
+			}
 		}
 		#endregion
 	}
@@ -412,6 +423,11 @@ namespace Lorvitia
 		{
 			location = 0;
 			endPlay = false;
+			// A replay starts every PTP curve from its beginning again.
+			for( int i = 0; i < count; i ++ )
+				foreach( MoveFragment mf in MotionSet[i] )
+					if( mf.func != null )
+						mf.func.Reset();
 		}
 		public ArrayList Delta
 		{
@@ -504,6 +520,11 @@ namespace Lorvitia
 				return triangle + maxSpeed * ( time - PTPtime );
 			else
 				return grad * time * time / 2.0f;
+		}
+		public void Reset()
+		{
+			time = 0.0f;
+			lastdelta = 0.0f;
 		}
 		public void Delta( float elapsedtime, ref MoveFragment mf )
 		{

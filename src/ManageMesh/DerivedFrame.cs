@@ -71,8 +71,8 @@ namespace ManageMesh {
 		public Vector3 center = Vector3.Empty;
 		/// <summary>コンストラクタ(meshのためのフレームを作る)</summary>
 		public DerivedFrame() {
-			MinAngle = -1.5707964f;
-			MaxAngle = 1.5707964f;
+			MinAngle = -90;
+			MaxAngle = 90;
 		}
 
 		/// <summary>指定した軸で関節を変形させる</summary>

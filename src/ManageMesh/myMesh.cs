@@ -128,7 +128,7 @@ namespace ManageMesh
 		/// <param name="device">使うデバイス</param>
 		public void MakeFloor(Device device){
 			floor = new VertexBuffer(typeof(Microsoft.DirectX.Direct3D.CustomVertex.PositionColored), 6, device, 0,
-				CustomVertex.TransformedColored.Format, Pool.Default);
+				CustomVertex.PositionColored.Format, Pool.Default);
 
 			// Pool.Default buffers are recreated when the device is reset. The Created handler
 			// refills the six vertices then, and the direct call fills them the first time.

@@ -93,6 +93,7 @@ namespace MyCamera
 		{
 			base.SetViewParameters(eyePt, lookAtPt);
 			saveEye = eyePt;
+			defaultRadius = eyePt.Length();
 			Reset();
 		}
 
@@ -123,7 +124,8 @@ namespace MyCamera
 			v1.Normalize();
 			v2.Normalize();
 
-			float dot = Vector3.Dot(v1,v2);
+			// Rounding can take the dot product of two unit vectors just past 1 or -1.
+			float dot = Math.Max(-1.0f, Math.Min(1.0f, Vector3.Dot(v1,v2)));
 			Vector3 cross = Vector3.Cross(v2,v1);
 
 			arcball.CurrentQuaternion = Quaternion.RotationAxis(cross, (float)Math.Acos(dot));

@@ -25,8 +25,12 @@ namespace RoboNova
 				throw new ResourceNotFound( "no Resource" );
 
 			System.Drawing.Image img = System.Drawing.Bitmap.FromStream(strm);
-			// The copy no longer depends on the resource stream that FromStream needs kept open.
-			return new Bitmap(img);
+			// The copy no longer depends on the resource stream that FromStream needs kept open,
+			// so both are released.
+			Bitmap copy = new Bitmap(img);
+			img.Dispose();
+			strm.Close();
+			return copy;
 		}
 		public static Stream getStream( string name )
 		{

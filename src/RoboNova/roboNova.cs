@@ -514,12 +514,20 @@ namespace RoboNova
 			if(th != null)
 				th.Abort();
 			th = new System.Threading.Thread(new System.Threading.ThreadStart(this.RenderLoop));
+			// Set before the thread starts, so a dialog that closes first still ends the loop.
+			this.loop = true;
 			th.Start();
-			this.MakeSaveFileDialog();
-			// Must come after the dialog closes and before Join, otherwise Join waits for a loop
-			// that never ends.
-			this.loop = false;
-			th.Join();
+			try
+			{
+				this.MakeSaveFileDialog();
+			}
+			finally
+			{
+				// Must come after the dialog closes and before Join, otherwise Join waits for a loop
+				// that never ends. It also runs when the file cannot be written.
+				this.loop = false;
+				th.Join();
+			}
 		}
 
 		//フォームから呼ばれる上書き保存のコールバックメソッド
@@ -531,8 +539,8 @@ namespace RoboNova
 			{
 				if(CurrentFile != null)
 				{
-					(sampleFramework.WindowForm as GraphicsWindow).ScriptChanged = false;
 					motionEdit.WriteString(CurrentFile , (sampleFramework.WindowForm as GraphicsWindow).Script);
+					(sampleFramework.WindowForm as GraphicsWindow).ScriptChanged = false;
 					if(ShowStatus != null)
 						ShowStatus.Invoke("save " + CurrentFile, EventArgs.Empty);
 				}
@@ -566,7 +574,6 @@ namespace RoboNova
 
 		private void RenderLoop()
 		{
-			loop = true;
 			while(loop == true)
 			{
 				sampleFramework.Render3DEnvironment();
@@ -595,10 +602,17 @@ namespace RoboNova
 			if(th != null)
 				th.Abort();
 			th = new System.Threading.Thread(new System.Threading.ThreadStart(this.RenderLoop));
+			this.loop = true;
 			th.Start();
-			this.MakeOpenFileDialog();
-			this.loop = false;
-			th.Join();
+			try
+			{
+				this.MakeOpenFileDialog();
+			}
+			finally
+			{
+				this.loop = false;
+				th.Join();
+			}
 		}
 
 	

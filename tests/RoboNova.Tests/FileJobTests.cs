@@ -51,6 +51,20 @@ namespace RoboNova.Tests
 			}
 		}
 
+		[Fact]
+		public void OpeningAFileOfAnotherKindFailsAndEndsTheRenderThread()
+		{
+			using (App app = new App())
+			{
+				string file = Path.Combine(app.Dir, "walk.txt");
+				File.WriteAllLines(file, new string[] { "header 1", "header 2", "SPEED 5" });
+				App.Answer(null, file, app.Robo.openFileDialog1);
+				Assert.Throws<Lorvitia.NotSapportedException>(() => app.Click("openfileButton"));
+				Assert.False(((System.Threading.Thread)typeof(RoboNova).GetField("th", App.Any).GetValue(app.Robo)).IsAlive);
+				Assert.Equal("", app.Script);
+			}
+		}
+
 		// J5, then J4
 		[Fact]
 		public void SaveAsWritesTheChosenFileAndSaveWritesItAgainOnlyWhenChanged()
@@ -72,6 +86,11 @@ namespace RoboNova.Tests
 				File.Delete(file);
 				app.Click("saveButton");
 				Assert.False(File.Exists(file));
+
+				Directory.CreateDirectory(file);
+				app.Script = "SPEED 6";
+				Assert.ThrowsAny<Exception>(() => app.Click("saveButton"));
+				Assert.True(app.Window.ScriptChanged);
 			}
 		}
 	}

@@ -209,6 +209,13 @@ namespace RoboNova.Tests
 				Assert.Equal(-1, app.Robo.Mesh.data.taiou[13]);
 				Assert.Equal(7, app.Robo.Mesh.data.taiou[3]);
 
+				app.Robo.MotionEdit.Trim[13] = 85;
+				Call(trim, typeof(TrimSetting), "getTrim_Click", null, EventArgs.Empty);
+				Call(trim, typeof(TrimSetting), "getTrim_Click", null, EventArgs.Empty);
+				Microsoft.Samples.DirectX.UtilityToolkit.EditBox[] boxes = (Microsoft.Samples.DirectX.UtilityToolkit.EditBox[])typeof(TrimSetting).GetField("angles", App.Any).GetValue(trim);
+				Assert.Equal("-15", boxes[13].Text);
+				Assert.Equal("0", boxes[3].Text);
+
 				Call(trim, typeof(TrimSetting), "EndSetting_Click", null, EventArgs.Empty);
 				Assert.Null(typeof(Framework).GetField("trimSetting", App.Any).GetValue(app.Framework));
 			}

@@ -20,14 +20,15 @@ namespace RoboNova.Tests
 		{
 			string[] script = {
 				"# comment", "", Move(191), Move(9), "MOVE G24,100",
-				"WAIT 0", "WAIT x", "SPEED 0", "SPEED x", "PTP FAST", "JUMP 1", Move(100) };
+				"WAIT 0", "WAIT x", "SPEED 0", "SPEED x", "PTP FAST", "JUMP 1", "PTP", "MOVE", Move(100) };
 			bool ok;
 			CompileFailedException e = Assert.Throws<CompileFailedException>(() => new NovaEditer().StructScript(script, out ok));
 			Assert.Equal(new string[] {
 				"line:2 unavailable value on MOVE G24", "line:3 unavailable value on MOVE G24", "line:4 error occurred on MOVE G24",
 				"line:5 unavailable value on WAIT", "line:6 error occurred on WAIT",
 				"line:7 unavailable value on SPEED", "line:8 error occurred on SPEED",
-				"line:9 unavailable value on PTP", "line:10 such command does not exist" }, e.Error.ToArray());
+				"line:9 unavailable value on PTP", "line:10 such command does not exist",
+				"line:11 unavailable value on PTP", "line:12 such command does not exist" }, e.Error.ToArray());
 		}
 
 		[Fact]
@@ -67,6 +68,9 @@ namespace RoboNova.Tests
 			Play(editer, 0.6f, angle);
 			Assert.Equal(0, angle[0], 2);
 			Assert.False(editer.Playing);
+			editer.start();
+			Assert.Equal(40, Play(editer, 2.0f, angle), 2);
+			Assert.Equal(0, Play(editer, 1.0f, angle), 2);
 		}
 
 		[Fact]
@@ -101,6 +105,8 @@ namespace RoboNova.Tests
 		public void JointAnglesAreKeptWithinTheirLimitsAroundTheDefault()
 		{
 			DerivedFrame frame = new DerivedFrame();
+			frame.Angle = 100;
+			Assert.Equal(90, frame.Angle, 3);
 			frame.DefaultAngle = 30;
 			frame.MinAngle = -45;
 			frame.MaxAngle = 45;
@@ -110,6 +116,18 @@ namespace RoboNova.Tests
 			Assert.Equal(75, frame.AngleState, 3);
 			frame.Angle = -50;
 			Assert.Equal(-45, frame.Angle, 3);
+		}
+
+		[Fact]
+		public void ChangingOnlyTheEyeDistanceMovesTheEyeAlongItsLine()
+		{
+			MyCamera.myCamera camera = new MyCamera.myCamera();
+			camera.SetViewParameters(new Microsoft.DirectX.Vector3(0, 2, -25), Microsoft.DirectX.Vector3.Empty);
+			camera.ChangeViewParameters(new Microsoft.DirectX.Vector3(0, 3, -37.5f));
+			Microsoft.DirectX.Vector3 eye = camera.EyePosition;
+			Assert.Equal(0, eye.X, 3);
+			Assert.Equal(3, eye.Y, 3);
+			Assert.Equal(-37.5f, eye.Z, 3);
 		}
 
 		[Fact]

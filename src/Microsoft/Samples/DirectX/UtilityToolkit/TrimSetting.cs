@@ -192,7 +192,8 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		{
 			for (int i = 0; i < 24; i++)
 			{
-				values[i] = values[i] - 20;
+				// The editor keeps 100 for no trim; this screen shows 0 for it.
+				values[i] = mainApp.MotionEdit.Trim[i] - 100;
 				(dialog.GetControl(i + 24) as EditBox).Text = values[i].ToString();
 			}
 		}

@@ -21,9 +21,7 @@ namespace RoboNova
 		private const int ChangeDevice     = 4;	
 
 		/// <summary>
-		/// Form command IDs. Up2 (16) is also used as the bit shift for packing mouse y and as the
-		/// slider and JointInfo count, and Up1 (15) is passed to TextHelper. Renumbering these
-		/// commands changes that behaviour too.
+		/// Form command IDs.
 		/// </summary>
 		public const int New    = 0;
 		public const int Open   = 1;
@@ -81,10 +79,9 @@ namespace RoboNova
 										74, 77, 80, 83, 86, 89, 92, 95, 98};
 		
 		/// <summary>
-		/// Its length is the value of Up2, 16, matching the slider count used in
-		/// motionEdit_ModelMoved and resetModel.
+		/// One per slider, 16, as in motionEdit_ModelMoved and resetModel.
 		/// </summary>
-		private JointInfo[] info = new JointInfo[Up2];
+		private JointInfo[] info = new JointInfo[16];
 
 		private DrawImage logo2;
 		
@@ -120,14 +117,14 @@ namespace RoboNova
 			{
 				// Packs the point the Win32 way: x in the low 16 bits, y shifted into the high
 				// word. For example, x=10, y=20 gives 0x0014000A.
-				camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.LeftButtonDown, IntPtr.Zero, (IntPtr)((e.X & 0xFFFF) | (e.Y << Up2)));
+				camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.LeftButtonDown, IntPtr.Zero, (IntPtr)((e.X & 0xFFFF) | (e.Y << 16)));
 				// Stays non-zero while a button is held, so OnMouseMove forwards a drag state;
 				// OnMouseUp clears it.
 				wParam = (IntPtr)2;
 			}
 			else if(e.Button == MouseButtons.Right)
 			{
-				camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.RightButtonDown, IntPtr.Zero, (IntPtr)((e.X & 0xFFFF) | (e.Y << Up2)));
+				camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.RightButtonDown, IntPtr.Zero, (IntPtr)((e.X & 0xFFFF) | (e.Y << 16)));
 				wParam = (IntPtr)2;
 			}
 		}
@@ -136,18 +133,18 @@ namespace RoboNova
 
 		public void OnMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.MouseMove, wParam, (IntPtr)((e.X & 0xFFFF) | (e.Y << Up2)));
+			camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.MouseMove, wParam, (IntPtr)((e.X & 0xFFFF) | (e.Y << 16)));
 		}
 		public void OnMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			if(e.Button == MouseButtons.Left)
 			{
-				camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.LeftButtonUp, IntPtr.Zero, (IntPtr)((e.X & 0xFFFF) | (e.Y << Up2)));
+				camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.LeftButtonUp, IntPtr.Zero, (IntPtr)((e.X & 0xFFFF) | (e.Y << 16)));
 				wParam = IntPtr.Zero;
 			}
 			else if(e.Button == MouseButtons.Right)
 			{
-				camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.RightButtonUp, IntPtr.Zero, (IntPtr)((e.X & 0xFFFF) | (e.Y << Up2)));
+				camera.HandleMessages(IntPtr.Zero, NativeMethods.WindowMessage.RightButtonUp, IntPtr.Zero, (IntPtr)((e.X & 0xFFFF) | (e.Y << 16)));
 				wParam = IntPtr.Zero;
 			}
 		}
@@ -396,7 +393,7 @@ namespace RoboNova
 		/// </summary>
 		private void RenderText()
 		{
-			TextHelper txtHelper = new TextHelper(this.statsFont, this.textSprite, Up1);
+			TextHelper txtHelper = new TextHelper(this.statsFont, this.textSprite, 15);
 
 			// Output statistics
 			txtHelper.Begin();
@@ -622,7 +619,7 @@ namespace RoboNova
 			// plus that channel's trim.
 			MySlider.EnableAllSlider = true;
 			int[] a = this.mesh.getAngles();
-			for(int i=0 ; i<Up2 ; i++)
+			for(int i=0 ; i<16 ; i++)
 			{
 				int id = mesh.data.parts[i].CH;
 				(sampleFramework.WindowForm as GraphicsWindow).SetValueOfSlider(i , a[id] + motionEdit.Trim[id]);
@@ -785,7 +782,7 @@ namespace RoboNova
 			{
 				int[] angle = new int[24];
 				this.mesh.setPose(angle);
-				for(int i = 0 ; i<Up2 ; i++)
+				for(int i = 0 ; i<16 ; i++)
 				{
 					(sampleFramework.WindowForm as GraphicsWindow).SetValueOfSlider(i , 100);
 				}

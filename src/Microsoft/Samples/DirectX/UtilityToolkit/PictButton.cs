@@ -95,10 +95,9 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
             switch (msg)
             {
                 case NativeMethods.WindowMessage.KeyDown:
-                    // Key down on the key whose code equals WaitTime shows the pressed state, and
-                    // the matching key up raises the click. Returning true marks the key as
-                    // handled.
-                    if (wParam.ToInt32() == PictButton.WaitTime)
+                    // Key down on the space key shows the pressed state, and the matching key up
+                    // raises the click. Returning true marks the key as handled.
+                    if (wParam.ToInt32() == (int)System.Windows.Forms.Keys.Space)
                     {
                         this.isPressed = true;
 
@@ -107,7 +106,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
                     break;
 
                 case NativeMethods.WindowMessage.KeyUp:
-                    if (wParam.ToInt32() == PictButton.WaitTime)
+                    if (wParam.ToInt32() == (int)System.Windows.Forms.Keys.Space)
                     {
                         this.isPressed = false;
 

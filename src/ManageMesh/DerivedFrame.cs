@@ -37,9 +37,8 @@ namespace ManageMesh {
 		/// <summary>初期回転角</summary>
 		public float DefaultAngle {
 			set {
-				float PI = 3.1415926535897932384626433832795f;
 				// Also resets the current angle to the default, so Angle reads 0 afterwards.
-				bi.defaultAngle = bi.AngleState = value*PI/180;
+				bi.defaultAngle = bi.AngleState = value*(float)Math.PI/180;
 			}
 		}
 		

@@ -83,7 +83,7 @@ namespace ManageMesh {
 			//法線がないとライティングが分からないので
 			//ポリゴンから頂点法線を計算して
 			//いる時ない場合には無理くり
-			if((((int)meshData.Mesh.VertexFormat) & (int)VertexFormats.Normal) == 0) {
+			if((meshData.Mesh.VertexFormat & VertexFormats.Normal) == 0) {
 				Mesh tempSkin = meshData.Mesh.Clone(meshData.Mesh.Options.Value,
 					meshData.Mesh.VertexFormat|VertexFormats.Normal, device);
 				meshData.Mesh.Dispose();

@@ -115,7 +115,7 @@ namespace ManageMesh {
 			// A %root line lists frame names, one Root per name. A later %root line replaces the
 			// whole array. rootFrame and StartFloor are not filled here.
 			if(data[0].Equals("%root")){
-				root = new Root[(data.Length-1)];
+				root = new Root[data.Length-1];
 				for(int i=1; i<data.Length; i++){
 					root[i-1].rootname = data[i];
 				}

@@ -360,7 +360,7 @@ namespace ManageMesh
 				if(rootNum==-1){
 					return Matrix.Identity;
 				}else{
-					Matrix mat = (data.root[rootNum].rootFrame).bi.RotationSigma;
+					Matrix mat = data.root[rootNum].rootFrame.bi.RotationSigma;
 					// A pure rotation is orthonormal, so its transpose is its inverse. This undoes
 					// the root frame's accumulated rotation and keeps that frame level on the
 					// floor.
@@ -439,7 +439,7 @@ namespace ManageMesh
 					objectRadius = Geometry.ComputeBoundingSphere(gs, mesh.NumberVertices, mesh.VertexFormat, out center);
 					vb.Unlock();
 				}finally{
-					if(vb!=null)((IDisposable)vb).Dispose();
+					if(vb!=null)vb.Dispose();
 				}
 				center.TransformNormal(frame.bi.combinedMatrix);
 				center.X += frame.bi.combinedMatrix.M41;
@@ -534,13 +534,13 @@ namespace ManageMesh
 				}
 			}
 			if(fr.FrameFirstChild!=null){
-				fr = (fr.FrameFirstChild);
+				fr = fr.FrameFirstChild;
 				intersectsMouseRay(fr);
 			}
 			
 			fr = localFrame;
 			if(fr.FrameSibling!=null){
-				fr = (fr.FrameSibling);
+				fr = fr.FrameSibling;
 				intersectsMouseRay(fr);
 			}
 		}
@@ -570,10 +570,6 @@ namespace ManageMesh
 			for(int i=0; i<data.count; i++){
 				angles[data.parts[i].CH] = CastToInt(data.parts[i].acces.Angle);
 			}
-			CastToInt(0.2f);
-			CastToInt(0.6f);
-			CastToInt(-0.2f);
-			CastToInt(-0.6f);
 			return angles;
 		}
 

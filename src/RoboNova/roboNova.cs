@@ -254,9 +254,6 @@ namespace RoboNova
 			// on this line having run.
 			this.mesh = new ManageMesh.myMesh(e.Device, "Media\\robonova012.x");  //　メッシュをここで作る
 
-
-			SurfaceDescription surfaceDesc = e.BackBufferDescription;
-
 			// Puts the camera 2.6 radii in front of the model centre. With radius 10, the camera
 			// sits at centre+(0,0,-26) and the clip planes from OnResetDevice are 11 and 41, which
 			// enclose the model at depths 16 to 36.
@@ -492,9 +489,7 @@ namespace RoboNova
 			dr = saveFileDialog1.ShowDialog();
 			if(dr == DialogResult.OK)
 			{
-				string k = saveFileDialog1.FileName;
-				string[] q = (sampleFramework.WindowForm as GraphicsWindow).Script;
-				motionEdit.WriteString(k, q);
+				motionEdit.WriteString(saveFileDialog1.FileName, (sampleFramework.WindowForm as GraphicsWindow).Script);
 				CurrentFile = saveFileDialog1.FileName;
 				(sampleFramework.WindowForm as GraphicsWindow).ScriptChanged = false;
 				if(ShowStatus != null)
@@ -559,7 +554,7 @@ namespace RoboNova
 				// OK either way.
 				if(FileOpen != null)
 				{
-					string[] s = (string[])(motionEdit.ReadFile(this.openFileDialog1.FileName));
+					string[] s = (string[])motionEdit.ReadFile(this.openFileDialog1.FileName);
 					if(FileOpen != null)
 						this.FileOpen(s,EventArgs.Empty);
 				}

@@ -43,7 +43,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 				{
 					tempValue = 20;
 				}
-				else if (value < (-20))
+				else if (value < -20)
 				{
 					tempValue = -20;
 				}

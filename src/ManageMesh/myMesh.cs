@@ -390,10 +390,10 @@ namespace ManageMesh
 		}
 		
 		/// <summary>現在の関節の目標地点を動かす</summary>
-		/// <param name="Radian">動かす角度</param>
-		public void setAngleDelta(float Radian){
+		/// <param name="angle">動かす角度</param>
+		public void setAngleDelta(float angle){
 			if(selectParts>=0){
-				setAngleDelta(selectParts, Radian);
+				setAngleDelta(selectParts, angle);
 			}
 		}
 		
@@ -409,10 +409,10 @@ namespace ManageMesh
 
 		/// <summary>指定した関節の指定情報を更新する</summary>
 		/// <param name="target">目標の関節</param>
-		/// <param name="radius">角度</param>
-		public void setAngle(int target, float radius){
+		/// <param name="angle">角度</param>
+		public void setAngle(int target, float angle){
 			DerivedFrame fr = data.parts[target].acces;
-			fr.Angle = radius;
+			fr.Angle = angle;
 		}
 
 		/// <summary>フレームの変形情報を設定する</summary>

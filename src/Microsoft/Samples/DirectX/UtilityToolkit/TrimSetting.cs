@@ -125,8 +125,8 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 				angles[i].Enter += new EventHandler(Angle_Changed);
 				up[i].Click += new EventHandler(Up_Click);
 				down[i].Click += new EventHandler(Down_Click);
-				setRadioButton(partsnames[i]);
-				// -1 in bond means no part. It selects the "nothing" item, which setRadioButton
+				setPartsNames(partsnames[i]);
+				// -1 in bond means no part. It selects the "nothing" item, which setPartsNames
 				// appends after every name, so its index is names.Length.
 				if (bond[i] == -1)
 				{
@@ -151,7 +151,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 				angles[i].Enter += new EventHandler(Angle_Changed);
 				up[i].Click += new EventHandler(Up_Click);
 				down[i].Click += new EventHandler(Down_Click);
-				setRadioButton(partsnames[i]);
+				setPartsNames(partsnames[i]);
 				if (bond[i] == -1)
 				{
 					partsnames[i].SetSelected(names.Length);
@@ -176,16 +176,16 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 			parent.ShowTrimSetting(false, null);
 		}
 
-		private void setRadioButton(ComboBox rb)
+		private void setPartsNames(ComboBox cb)
 		{
 			// Item data is the name's index and "nothing" carries -1, which is the same encoding
 			// bond uses. setTrim_Click reads this data straight back into bond.
 			for (int i = 0; i < names.Length; i++)
 			{
-				rb.AddItem(names[i], i);
+				cb.AddItem(names[i], i);
 			}
-			rb.AddItem("nothing", -1);
-			rb.IsEnabled = true;
+			cb.AddItem("nothing", -1);
+			cb.IsEnabled = true;
 		}
 
 		private void getTrim_Click(object sender, EventArgs e)
@@ -200,13 +200,13 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		private void setTrim_Click(object sender, EventArgs e)
 		{
-			int[] temppp = new Int32[24];
+			int[] trims = new Int32[24];
 
 			for (int i = 0; i < 24; i++)
 			{
 				// Stores the selected part index, or -1 for "nothing", for this channel.
 				bond[i] = Convert.ToInt32(partsnames[i].GetSelectedData());
-				temppp[i] = values[i] + 20;
+				trims[i] = values[i] + 20;
 			}
 			mainApp.Bond = bond;
 		}

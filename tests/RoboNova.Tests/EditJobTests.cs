@@ -11,7 +11,6 @@ namespace RoboNova.Tests
 	{
 		const string Home = "100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,100,";
 
-		// J9, J10, J11, J12
 		[Fact]
 		public void CommandButtonsAppendTheirLines()
 		{

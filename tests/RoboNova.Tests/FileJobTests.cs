@@ -9,7 +9,6 @@ namespace RoboNova.Tests
 {
 	public class FileJobTests
 	{
-		// J2
 		[Fact]
 		public void NewStopsPlaybackSavesTheChangedScriptWhenAskedAndClearsTheModel()
 		{
@@ -33,7 +32,6 @@ namespace RoboNova.Tests
 			}
 		}
 
-		// J3
 		[Fact]
 		public void OpenAsksToSaveAChangedScriptThenFillsTheScriptFromTheChosenFile()
 		{
@@ -65,7 +63,6 @@ namespace RoboNova.Tests
 			}
 		}
 
-		// J5, then J4
 		[Fact]
 		public void SaveAsWritesTheChosenFileAndSaveWritesItAgainOnlyWhenChanged()
 		{

@@ -23,7 +23,6 @@ namespace RoboNova.Tests
 			type.GetMethod(method, App.Any).Invoke(target, args);
 		}
 
-		// J7
 		[Fact]
 		public void StartCompilesThenPlaysFromTheFirstMoveToTheLastAndShowsItOnTheSliders()
 		{
@@ -59,7 +58,6 @@ namespace RoboNova.Tests
 			}
 		}
 
-		// J8
 		[Fact]
 		public void StopEndsPlaybackAndShowsTheCurrentPoseOnTheSliders()
 		{
@@ -76,7 +74,6 @@ namespace RoboNova.Tests
 			}
 		}
 
-		// J13
 		[Fact]
 		public void SlidersTurnTheirJointAndATypedValueChangesTheTrimInstead()
 		{
@@ -138,7 +135,6 @@ namespace RoboNova.Tests
 			Assert.True((expected - actual).Length() < 1e-3f, expected.X + "," + expected.Y + "," + expected.Z + " != " + actual.X + "," + actual.Y + "," + actual.Z);
 		}
 
-		// J14
 		[Fact]
 		public void FloorButtonsStandTheModelOnTheChosenSole()
 		{
@@ -161,7 +157,6 @@ namespace RoboNova.Tests
 			}
 		}
 
-		// J15
 		[Fact]
 		public void LeftDragInTheViewTurnsTheViewMatrix()
 		{
@@ -186,7 +181,6 @@ namespace RoboNova.Tests
 			}
 		}
 
-		// J17
 		[Fact]
 		public void KeyOpensTheTrimScreenWhoseButtonsWriteTheChannelMapBack()
 		{
@@ -194,7 +188,7 @@ namespace RoboNova.Tests
 			{
 				// The key press as the script box receives it; the form previews it.
 				TextBox box = app.Get<TextBox>("textBox1");
-				Message key = Message.Create(box.Handle, 0x100, (IntPtr)Keys.F2, IntPtr.Zero);
+				Message key = Message.Create(box.Handle, (int)NativeMethods.WindowMessage.KeyDown, (IntPtr)Keys.F2, IntPtr.Zero);
 				Call(box, typeof(TextBox), "WndProc", key);
 				TrimSetting trim = (TrimSetting)typeof(Framework).GetField("trimSetting", App.Any).GetValue(app.Framework);
 				Assert.Equal(app.Robo.names, (string[])typeof(TrimSetting).GetField("names", App.Any).GetValue(trim));
@@ -221,7 +215,6 @@ namespace RoboNova.Tests
 			}
 		}
 
-		// J18
 		[Fact]
 		public void RayThroughAMotorSelectsItsPart()
 		{

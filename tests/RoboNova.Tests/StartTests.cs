@@ -10,7 +10,7 @@ namespace RoboNova.Tests
 {
 	public class StartTests
 	{
-		// J1, frames from the main loop, and J16: Main opens the window; closing it asks first,
+		// Main opens the window and runs frames; closing it asks first,
 		// offers to save a changed script, and the process ends with 0.
 		[Fact]
 		public void MainOpensTheWindowRunsFramesAndEndsWithZeroAfterTheCloseIsConfirmed()

@@ -410,8 +410,7 @@ namespace RoboNova
 		private void OnKeyEvent(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			// Check for key presses
-			int key = (int)e.KeyData;
-			if(key == (int)Keys.F2)
+			if(e.KeyData == Keys.F2)
 				sampleFramework.ShowTrimSetting(true, this);
 
 		}

@@ -258,7 +258,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		{
 			bool noFurtherProcessing = false;
 			if (wndProc != null)
-				wndProc(m.HWnd, (NativeMethods.WindowMessage)(uint)m.Msg, m.WParam, m.LParam, ref noFurtherProcessing);
+				wndProc(m.HWnd, (NativeMethods.WindowMessage)m.Msg, m.WParam, m.LParam, ref noFurtherProcessing);
 		}
 
 		public void Dispose()

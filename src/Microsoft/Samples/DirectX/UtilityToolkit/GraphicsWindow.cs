@@ -135,7 +135,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit {
     {
         bool noFurtherProcessing = false;
         
-        parent.OnMsgProc(m.HWnd, (NativeMethods.WindowMessage)(uint)m.Msg, m.WParam, m.LParam, ref noFurtherProcessing);
+        parent.OnMsgProc(m.HWnd, (NativeMethods.WindowMessage)m.Msg, m.WParam, m.LParam, ref noFurtherProcessing);
     }
 
 		/// <summary>

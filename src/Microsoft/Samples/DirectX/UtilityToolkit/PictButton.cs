@@ -74,7 +74,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
         public override bool CanHaveFocus
         {
             get
-            {   // PictTurns can have focus only if it is visible and enabled
+            {   // A PictButton can have focus only if it is visible and enabled
                 return IsVisible && IsEnabled;
             }
         }
@@ -88,7 +88,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
         public override bool HandleKeyboard(NativeMethods.WindowMessage msg, IntPtr wParam, IntPtr lParam)
         {
-            // If this PictTurn is disabled or invisible, it should not accept ANY input
+            // If this PictButton is disabled or invisible, it should not accept ANY input
             if (!IsEnabled || !IsVisible)
                 return false;
 
